@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Webkit;
 using Android.Widget;
 using Microsoft.AppCenter.Crashes;
+using Cyrora.Mobile.Core;
 using Cyrora.Mobile.Core.Helpers;
 using Cyrora.Mobile.Core.Models;
 using Cyrora.Mobile.Core.Services;
@@ -51,7 +52,7 @@ namespace Cyrora.Mobile.Droid
                 var appInterface = new AppInterface(this, playServices);
                 webView.AddJavascriptInterface(appInterface, "appInterface");
 
-                webView.LoadUrl("https://mobileapp.example");
+                webView.LoadUrl(Constants.AppBaseUrl);
             }
             catch (Exception e)
             {

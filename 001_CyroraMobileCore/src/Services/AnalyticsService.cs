@@ -19,9 +19,8 @@ namespace Cyrora.Mobile.Core.Services
             {
                 properties.Add(Constants.Preferences.MemberId, memberId.ToString());
             }
-            // Add throws if the caller already supplied "Version" or "Build".
-            properties.Add("Version", VersionTracking.CurrentVersion);
-            properties.Add("Build", VersionTracking.CurrentBuild);
+            properties["Version"] = VersionTracking.CurrentVersion;
+            properties["Build"] = VersionTracking.CurrentBuild;
 
             Analytics.TrackEvent(eventName, properties);
         }
