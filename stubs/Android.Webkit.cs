@@ -31,6 +31,10 @@ namespace Android.Webkit
     public class WebViewClient : Java.Lang.Object
     {
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => false;
+
+        public virtual void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
+        {
+        }
     }
 
     public class WebChromeClient : Java.Lang.Object
@@ -72,6 +76,7 @@ namespace Android.Webkit
         {
             history.Push(url);
             Console.WriteLine($"WebView loads {url}");
+            webViewClient.OnPageStarted(this, url, null);
         }
 
         public void EvaluateJavascript(string script, IValueCallback resultCallback) => Console.WriteLine($"page evaluates {script}");
@@ -82,6 +87,7 @@ namespace Android.Webkit
         {
             history.Pop();
             Console.WriteLine($"WebView goes back to {history.Peek()}");
+            webViewClient.OnPageStarted(this, history.Peek(), null);
         }
 
         // Without JavaScript the page runs no script.

@@ -57,6 +57,13 @@ namespace Android.OS
     }
 }
 
+namespace Android.Graphics
+{
+    public class Bitmap : Java.Lang.Object
+    {
+    }
+}
+
 namespace Android.Net
 {
     public class Uri : Java.Lang.Object
@@ -184,6 +191,10 @@ namespace Android.App
         }
 
         public T FindViewById<T>(int id) where T : Java.Lang.Object => views.TryGetValue(id, out var view) ? (T)view : null;
+
+        protected virtual void OnDestroy()
+        {
+        }
 
         public virtual void OnBackPressed() => Console.WriteLine("activity finished");
 

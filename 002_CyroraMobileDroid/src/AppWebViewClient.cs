@@ -10,6 +10,14 @@ namespace Cyrora.Mobile.Droid
     public class AppWebViewClient : WebViewClient
     {
         /// <summary>
+        /// A new page is not ready until it calls mainApplicationReady.
+        /// </summary>
+        public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
+        {
+            AppInterface.Ready = false;
+        }
+
+        /// <summary>
         /// Pages of the app's own site stay in the WebView; any other link opens in the browser.
         /// </summary>
         public override bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request)

@@ -44,7 +44,9 @@ namespace Cyrora.Mobile.Droid
 
                 webView = FindViewById<WebView>(Resource.Id.webView);
 
+#if DEBUG
                 WebView.SetWebContentsDebuggingEnabled(true);
+#endif
                 webView.Settings.JavaScriptEnabled = true;
                 webView.SetWebViewClient(new AppWebViewClient());
                 webView.SetWebChromeClient(new AppWebChromeClient(this));
@@ -59,6 +61,12 @@ namespace Cyrora.Mobile.Droid
                 Crashes.TrackError(e);
             }
         }
+
+		protected override void OnDestroy()
+		{
+			memberService.UpdateRegistration -= ExecuteScript;
+			base.OnDestroy();
+		}
 
 		public void ExecuteScript(object sender, ScriptEventArgs e)
 		{
