@@ -22,11 +22,12 @@ public class AppTests
         Preferences.Clear();
         AppInterface.Ready = false;
         var output = new StringWriter();
-        Console.SetOut(output);
+        var console = TextWriter.Synchronized(output);
+        Console.SetOut(console);
         Console.SetIn(new StringReader(string.Join("\n", lines)));
         Program.Main();
-        // The advertising id arrives off the main thread.
-        SpinWait.SpinUntil(() => !lines.Contains("mainApplicationReady") || output.ToString().Contains("setadvertisingid"), 5000);
+        // The advertising id arrives off the main thread; each write to console holds its lock.
+        SpinWait.SpinUntil(() => { lock (console) return !lines.Contains("mainApplicationReady") || output.ToString().Contains("setadvertisingid"); }, 5000);
         return output;
     }
 
