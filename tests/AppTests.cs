@@ -20,7 +20,6 @@ public class AppTests
     private static StringWriter Run(params string[] lines)
     {
         Preferences.Clear();
-        AppInterface.Ready = false;
         var output = new StringWriter();
         var console = TextWriter.Synchronized(output);
         Console.SetOut(console);
