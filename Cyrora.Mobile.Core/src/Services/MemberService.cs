@@ -73,11 +73,11 @@ namespace Cyrora.Mobile.Core.Services
                 var storedEndpointARN = Preferences.Get(Constants.Preferences.EndpointARN, null, Constants.Preferences.SharedName);
                 // True whenever the member differs from the stored one, including the first login
                 // after logout when the stored value is 0.
-                var hasLoggedInUser = loggedInInfo.Memberid != storedMemberId;
+                var hasMemberChanged = loggedInInfo.Memberid != storedMemberId;
 
                 // Registration is also requested when no endpoint is stored yet, even for the same
                 // member.
-                if (hasLoggedInUser || string.IsNullOrWhiteSpace(storedEndpointARN))
+                if (hasMemberChanged || string.IsNullOrWhiteSpace(storedEndpointARN))
                 {
                     Preferences.Set(Constants.Preferences.MemberId, loggedInInfo.Memberid, Constants.Preferences.SharedName);
                     ReadyToRegisterForPush?.Invoke(this, null);
