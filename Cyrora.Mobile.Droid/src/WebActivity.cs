@@ -22,7 +22,7 @@ namespace Cyrora.Mobile.Droid
 		private readonly IMemberService memberService;
 		private readonly PlayServices playServices;
 
-		private Action<int, Result, Intent> resultCallbackvalue;
+		private Action<int, Result, Intent> pendingResultCallback;
 		private WebView webView;
 
         protected override int LayoutResource => Resource.Layout.activity_web;
@@ -89,7 +89,7 @@ namespace Cyrora.Mobile.Droid
 
 		public void StartActivity(Intent intent, int requestCode, Action<int, Result, Intent> resultCallback)
 		{
-			resultCallbackvalue = resultCallback;
+			pendingResultCallback = resultCallback;
 
 			StartActivityForResult(intent, requestCode);
 		}
@@ -98,10 +98,10 @@ namespace Cyrora.Mobile.Droid
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
 
-			if (resultCallbackvalue != null)
+			if (pendingResultCallback != null)
 			{
-				resultCallbackvalue(requestCode, resultCode, data);
-				resultCallbackvalue = null;
+				pendingResultCallback(requestCode, resultCode, data);
+				pendingResultCallback = null;
 			}
 		}
 	}
