@@ -1,5 +1,4 @@
 using Microsoft.AppCenter.Analytics;
-using Cyrora.Mobile.Core;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 
